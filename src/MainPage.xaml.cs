@@ -29,7 +29,7 @@ public partial class MainPage : ContentPage
             {
 				// Requests run one at a time; a key whose balance fails to parse is reported and
 				// left out of the carousel.
-				HttpResponseMessage answer = client.GetAsync("https://keys-balance.example/m/get-balance?code=" + key.AccountCode).Result;
+				HttpResponseMessage answer = client.GetAsync("m/get-balance?code=" + key.AccountCode).Result;
 				string content = await answer.Content.ReadAsStringAsync();
 				int result;
                 if (answer.IsSuccessStatusCode && int.TryParse(content, out result))

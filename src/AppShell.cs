@@ -1,0 +1,9 @@
+namespace kz.dalvovik.dalvovik;
+
+public class AppShell : Shell
+{
+	public AppShell()
+	{
+		Items.Add(new MainPage());
+	}
+}
