@@ -39,13 +39,16 @@ public class ConsoleHost : SynchronizationContext, IDispatcher, IDispatcherProvi
 			.AddKeyedSingleton<Func<Page, AlertArguments, Task<bool>>>("Microsoft.Maui.Controls.DisplayAlert", Alert)
 			.BuildServiceProvider());
 		var app = (Application)mauiApp.Services.GetRequiredService<IApplication>();
-		Window window = (Window)((IApplication)app).CreateWindow(null);
-		window.Handler = new HostWindowHandler(context);
-		window.Page.Handler = new HostViewHandler(context);
-		((IWindow)window).Created();
-		var carousel = Find<CarouselView>(Shell.Current.CurrentPage);
-		carousel.Handler = new HostViewHandler(context);
-		carousel.ScrollToRequested += (sender, e) => carousel.Position = e.Index;
+		app.DescendantAdded += (sender, e) =>
+		{
+			if (e.Element is Window window)
+				window.Handler = new HostWindowHandler(context);
+			else if (e.Element is Page || e.Element is CarouselView)
+				((VisualElement)e.Element).Handler ??= new HostViewHandler(context);
+			if (e.Element is CarouselView carousel)
+				carousel.ScrollToRequested += (_, request) => carousel.Position = request.Index;
+		};
+		((IApplication)app).CreateWindow(null);
 		Finish();
 	}
 
@@ -77,7 +80,6 @@ public class ConsoleHost : SynchronizationContext, IDispatcher, IDispatcherProvi
 		while (queue.TryTake(out Action action) || (operations > 0 && queue.TryTake(out action, -1)))
 			action();
 		Page page = Shell.Current.CurrentPage;
-		page.Handler ??= new HostViewHandler(context);
 		buttons.Clear();
 		output.WriteLine($"--- {page.GetType().Name}");
 		Print(page);
