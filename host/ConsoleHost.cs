@@ -43,10 +43,13 @@ public class ConsoleHost : SynchronizationContext, IDispatcher, IDispatcherProvi
 		{
 			if (e.Element is Window window)
 				window.Handler = new HostWindowHandler(context);
-			else if (e.Element is Page || e.Element is CarouselView)
-				((VisualElement)e.Element).Handler ??= new HostViewHandler(context);
-			if (e.Element is CarouselView carousel)
+			else if (e.Element is Page page)
+				page.Handler ??= new HostViewHandler(context);
+			else if (e.Element is CarouselView carousel)
+			{
+				carousel.Handler = new HostViewHandler(context);
 				carousel.ScrollToRequested += (_, request) => carousel.Position = request.Index;
+			}
 		};
 		((IApplication)app).CreateWindow(null);
 		Finish();
