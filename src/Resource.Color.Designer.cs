@@ -1,0 +1,14 @@
+#pragma warning disable 1591
+
+namespace kz.dalvovik.dalvovik {
+	public partial class Resource {
+		public partial class Color {
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+	}
+}
