@@ -23,16 +23,14 @@ public partial class MainPage : ContentPage
         try
         {
 			List<ClientKey> keys = App.ClientKeyRepo.List();
-			HttpClient client = App.HttpClient;
 
             foreach (ClientKey key in keys)
             {
 				// Requests run one at a time; a key whose balance fails to parse is reported and
 				// left out of the carousel.
-				HttpResponseMessage answer = client.GetAsync("m/get-balance?code=" + key.AccountCode).Result;
+				HttpResponseMessage answer = App.HttpClient.GetAsync("m/get-balance?code=" + key.AccountCode).Result;
 				string content = await answer.Content.ReadAsStringAsync();
-				int result;
-                if (answer.IsSuccessStatusCode && int.TryParse(content, out result))
+                if (answer.IsSuccessStatusCode && int.TryParse(content, out int result))
                 {
 					key.Balance = result;
 					ClientKeys.Add(key);
